@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class SwitchCinematic : MonoBehaviour
+{
+    void OnMouseDown()
+    {
+        LevelChanger.current.FadeToLevel(2);
+    }
+}
