@@ -65,7 +65,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
-		public T GetComponent<T> () where T : Component => gameObject.GetComponent<T> ();
 	}
 
 	public class Transform : Component
