@@ -57,10 +57,7 @@ namespace DG.Tweening
 				from = get ();
 				started = true;
 			}
-			bool ended = time >= duration * loops;
-			if (ended)
-				set (loopType == LoopType.Yoyo && loops % 2 == 0 ? from : to);
-			else
+			if (time < duration * loops)
 			{
 				int loop = (int) (time / duration);
 				float p = time / duration - loop;
@@ -69,10 +66,11 @@ namespace DG.Tweening
 				if (ease == Ease.OutCubic)
 					p = 1 - (1 - p) * (1 - p) * (1 - p);
 				set (from + (to - from) * p);
+				return false;
 			}
-			if (ended)
-				onComplete?.Invoke ();
-			return ended;
+			set (loopType == LoopType.Yoyo && loops % 2 == 0 ? from : to);
+			onComplete?.Invoke ();
+			return true;
 		}
 
 		internal void Complete ()
