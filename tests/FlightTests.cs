@@ -110,6 +110,18 @@ public class FlightTests
 		Swipe (100);
 		Assert.Same (m.csque1, m.card);
 
+		m.card = m.bruitMl1;
+		Swipe (100);
+		Assert.Same (m.csque4, m.card);
+		Swipe (100);
+		Assert.Same (m.csque5, m.card);
+
+		m.card = m.oriHigh2;
+		Swipe (-100);
+		Assert.Same (m.csque11, m.card);
+		Swipe (-100);
+		Assert.Same (m.patrouille3, m.card);
+
 		m.card = m.cadran_Ori1;
 		Swipe (-100);
 		Assert.Contains (m.csque3, m.gameList.Append (m.card));

@@ -558,12 +558,12 @@ public class Main : MonoBehaviour
 				card = csque4;
 				nextProc = true;
 			}
-			if (card.Equals (patrouille2))
+			else if (card.Equals (patrouille2))
 			{
 				card = csque5;
 				nextProc = true;
 			}
-			if (card.Equals (csque4))
+			else if (card.Equals (csque4))
 			{
 				card = csque5;
 				nextProc = true;
@@ -623,7 +623,7 @@ public class Main : MonoBehaviour
 				card = csque11;
 				nextProc = true;
 			}
-			if (card.Equals (csque11))
+			else if (card.Equals (csque11))
 			{
 				card = patrouille3;
 				nextProc = true;
