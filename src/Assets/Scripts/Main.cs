@@ -277,7 +277,7 @@ public class Main : MonoBehaviour
 			
 		descriptionText.text = card.description;
 
-		currentTargetPosition = (Vector2)(obj + Camera.main.ScreenToWorldPoint (tempPos) - Camera.main.ScreenToWorldPoint(mouse));
+		currentTargetPosition = obj + Camera.main.ScreenToWorldPoint (tempPos) - Camera.main.ScreenToWorldPoint(mouse);
 		currentTargetPosition.y = Mathf.Min(currentTargetPosition.y,-1.8f);
 		currentTargetRotation.z = -currentTargetPosition.x * 3;
 

@@ -31,8 +31,8 @@ public class ScrollMap : MonoBehaviour
     void OnMouseDrag()
     {  
         Vector3 v3 = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, distance);
-            currentTargetPosition = (Vector2)(obj + Camera.main.ScreenToWorldPoint(v3) -
-            Camera.main.ScreenToWorldPoint(mouse));
+            currentTargetPosition = obj + Camera.main.ScreenToWorldPoint(v3) -
+            Camera.main.ScreenToWorldPoint(mouse);
 
             if (currentTargetPosition.x > 0.15f) {
                 currentTargetPosition.x = Mathf.Min(currentTargetPosition.x, rightTargetPosition.x);
@@ -52,7 +52,7 @@ public class ScrollMap : MonoBehaviour
 
                 canvas.transform.position = Klak.Math.DTween.Step(
                     canvas.transform.position,
-                    (Vector3) currentTargetPosition,
+                    currentTargetPosition,
                     ref tweenPosition,
                     18.0f
                 );
