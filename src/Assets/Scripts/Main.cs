@@ -157,7 +157,6 @@ public class Main : MonoBehaviour
 	[Header ("Audio")] 
 	public	AudioSource		audioSource;
 
-	private	int				temp;
 	private	Vector2			currentTargetPosition;
 	private	Vector2			rightTargetPosition;
 	private	Vector2			leftTargetPosition;
@@ -760,8 +759,7 @@ public class Main : MonoBehaviour
 		}
 		else 
 		{
-			temp = UnityEngine.Random.Range (0, gameList.Count);
-			card = gameList [temp];
+			card = gameList [UnityEngine.Random.Range (0, gameList.Count)];
 			gameList.Remove (card);
 		}
 		PlaySound ();
