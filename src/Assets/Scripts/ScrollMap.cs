@@ -30,8 +30,8 @@ public class ScrollMap : MonoBehaviour
     } 
     void OnMouseDrag()
     {  
-        Vector3 v3 = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, distance);
-            currentTargetPosition = obj + Camera.main.ScreenToWorldPoint(v3) -
+        Vector3 tempPos = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, distance);
+            currentTargetPosition = obj + Camera.main.ScreenToWorldPoint(tempPos) -
             Camera.main.ScreenToWorldPoint(mouse);
 
             if (currentTargetPosition.x > 0.15f) {
